@@ -19,33 +19,30 @@ using Reactive.Bindings.Extensions;
 using Cydevex.Extensions;
 using Cydevex.Extensions.IO;
 using Cydevex.Extensions.Logging;
-using Cydevex.Extensions.SkyAppFramework;
 using Cydevex.Extensions.Windows;
 using Cydevex.Extensions.WPF;
-using Cydevex.Extensions.WPF.Behaviors;
 using Cydevex.Extensions.WPF.Prism.Dialogs;
 using Cydevex.Extensions.WPF.Prism.Initializing;
 using Cydevex.Extensions.WPF.Prism.Ioc;
-using Cydevex.JukeDoX.Cast;
-using Cydevex.JukeDoX.Clipboard;
-using Cydevex.JukeDoX.Completing;
-using Cydevex.JukeDoX.Core.Script;
-using Cydevex.JukeDoX.Document;
-using Cydevex.JukeDoX.Dragging;
-using Cydevex.JukeDoX.EditorToolBar;
 using Cydevex.JukeDoX.EULA;
-using Cydevex.JukeDoX.Find;
-using Cydevex.JukeDoX.FontSize;
-using Cydevex.JukeDoX.Help;
-using Cydevex.JukeDoX.Keys;
 using Cydevex.JukeDoX.Main;
-using Cydevex.JukeDoX.TextEditing;
-using Cydevex.JukeDoX.TextView;
-using Cydevex.JukeDoX.Tts;
-using Cydevex.JukeDoX.Tts.Sapi;
-using Cydevex.JukeDoX.Tts.TtsExport;
-using Cydevex.JukeDoX.Updates;
 using ZLogger;
+using Cydevex.Documents.Editor;
+using Cydevex.Extensions.Authentication;
+using Cydevex.Extensions.Logging.LogBuffer;
+using Cydevex.Extensions.Options;
+using Cydevex.JukeDoX.Auth;
+using Cydevex.JukeDoX.Dictionaries;
+using Cydevex.JukeDoX.Dictionary;
+using Cydevex.JukeDoX.FileList;
+using Cydevex.JukeDoX.Logging;
+using Cydevex.JukeDoX.Settings;
+using Cydevex.JukeDoX4.Authentication;
+using Cydevex.JukeDoX4.Authentication.Types;
+using Cydevex.JukeDoX4.Playback.LowLevel;
+using Cydevex.JukeDoX4.Playback.Setting;
+// System.ComponentModel also has a Container.
+using Container = DryIoc.Container;
 
 namespace Cydevex.JukeDoX
 {
@@ -149,6 +146,23 @@ namespace Cydevex.JukeDoX
             base.RegisterRequiredTypes(containerRegistry);
 
             // Service
+            containerRegistry.RegisterSingleton<JsonSettingRegistry>();
+            containerRegistry.RegisterSingleton<LicenseAgreementOptionOwner>();
+            containerRegistry.RegisterSingleton<MainControllerOptionOwner>();
+            containerRegistry.RegisterSingleton<WindowSettingOwner>();
+            containerRegistry.RegisterSingleton<PlaybackOptionOwner>();
+            containerRegistry.RegisterSingleton<PlaybackService>();
+            containerRegistry.RegisterManySingleton<Authenticator>(typeof(IProductGradeProvider<Grade>));
+            containerRegistry.RegisterSingleton<IDefaultGradeIdProvider, DefaultGradeIdProvider>();
+            containerRegistry.RegisterSingleton<DictionaryEditorContext>();
+            containerRegistry.RegisterSingleton<DocumentSelector>();
+            containerRegistry.RegisterSingleton<ITextDocumentContext, TextDocumentContext>();
+            containerRegistry.RegisterSingleton<ITableDocumentContext, TableDocumentContext>();
+            containerRegistry.RegisterInstance(LogBuffer.Shared);
+            containerRegistry.RegisterSingleton<IDictionaryService, DictionaryService>();
+            containerRegistry.RegisterSingleton<IUserAuthDialog, SettingDialogService>();
+            containerRegistry.RegisterDialog<LogView, LogViewModel>("LogView");
+            containerRegistry.Register<IFinalizer, OptionsFinalizer>();
             containerRegistry.RegisterSingleton<IDialogServiceEx, DialogServiceEx>();
             containerRegistry.RegisterServiceProviderInterop();
         }

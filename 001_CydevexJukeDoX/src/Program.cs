@@ -1,17 +1,12 @@
 using System.Text;
 using Cydevex.Extensions;
 using Cydevex.Extensions.Diagnostics;
-using Cydevex.Extensions.IO.Json;
-using Cydevex.Extensions.LinqExpression;
 using Cydevex.Extensions.Logging;
 using Cydevex.Extensions.Share;
 using Cydevex.Extensions.Windows;
 using Cydevex.Extensions.WPF;
 using Cydevex.JukeDoX.Logging;
-using Cydevex.JukeDoX.Properties;
 using Cydevex.JukeDoX.Settings;
-using Cydevex.JukeDoX.Windows;
-using Cydevex.Voices.Library;
 using ZLogger;
 
 namespace Cydevex.JukeDoX;

@@ -11,5 +11,15 @@ namespace Cydevex.JukeDoX.Main
         {
             InitializeComponent();
         }
+
+        private void OnAudioPositionChanged(object sender, System.Windows.RoutedPropertyChangedEventArgs<double> e)
+        {
+            if (DataContext is MainControllerViewModel vm) vm.ControlService.AudioPositionChanged.Execute(e.NewValue);
+        }
+
+        private void OnReadingIndexChanged(object sender, System.Windows.RoutedPropertyChangedEventArgs<double> e)
+        {
+            if (DataContext is MainControllerViewModel vm) vm.ControlService.ValueChanged.Execute(e.NewValue);
+        }
     }
 }

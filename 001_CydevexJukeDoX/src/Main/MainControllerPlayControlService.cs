@@ -1,7 +1,6 @@
 using System;
 using System.Reactive.Linq;
 using CommunityToolkit.Mvvm.Input;
-using Prism.Common;
 using Prism.Mvvm;
 using Prism.Regions;
 using Reactive.Bindings;
@@ -9,22 +8,7 @@ using Reactive.Bindings.Extensions;
 using Cydevex.JukeDoX4.Playback.LowLevel;
 using Cydevex.JukeDoX4.Playback.Setting;
 using System.Reactive.Disposables;
-using Cydevex.JukeDoX4.Settings.General;
-using Cydevex.Documents.Domain.I;
-using Cydevex.Documents.Data;
 using Cydevex.Extensions;
-using Cydevex.Extensions.ExProperties;
-using Cydevex.Extensions.GenerationalGCUtility;
-using Cydevex.Extensions.SystemTools;
-using Cydevex.Extensions.Text;
-using Cydevex.Extensions.WPF.Prism;
-using Cydevex.Documents.ExProperties.Display;
-using Cydevex.Documents.ExProperties.Table;
-using Cydevex.JukeDoX4.Services;
-using Cydevex.JukeDoX4.Testing;
-using Cydevex.Services.OpenBouyomichan;
-using Cydevex.Voices.Voicevox;
-using WinRT;
 
 namespace Cydevex.JukeDoX.Main
 {

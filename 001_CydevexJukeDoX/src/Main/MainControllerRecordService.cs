@@ -1,13 +1,13 @@
 using System;
 using System.Linq;
 using System.Reactive;
+using System.Reactive.Linq;
 using Prism.Ioc;
 using Prism.Mvvm;
 using Reactive.Bindings;
 using Reactive.Bindings.Extensions;
 using Cydevex.Documents.Editor;
 using Cydevex.Extensions.Reactive;
-using Cydevex.Extensions.WPF.ViewModels;
 using Cydevex.JukeDoX.FileList;
 using Cydevex.JukeDoX.Recording;
 using Cydevex.SourceGenerators.Disposable;

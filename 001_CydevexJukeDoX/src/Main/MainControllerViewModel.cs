@@ -3,7 +3,6 @@ using Prism.Ioc;
 using Prism.Mvvm;
 using Reactive.Bindings;
 using Reactive.Bindings.Extensions;
-using Cydevex.Extensions.WPF.ViewModels;
 using Cydevex.JukeDoX4.Playback.LowLevel;
 using Cydevex.JukeDoX.Recording;
 using Cydevex.SourceGenerators.Disposable;

@@ -1,8 +1,6 @@
-using Prism.Commands;
 using Prism.Services.Dialogs;
 using Reactive.Bindings;
 using Cydevex.Extensions.IO;
-using Cydevex.Voices.Library;
 using Prism.Mvvm;
 
 namespace Cydevex.JukeDoX.Settings;

@@ -1,0 +1,9 @@
+namespace Cydevex.JukeDoX.Auth;
+
+/// <summary>
+/// ユーザー認証ページを開く
+/// </summary>
+public interface IUserAuthDialog
+{
+    void ShowUserAuthDialog(string initialNavTarget);
+}

@@ -1,0 +1,68 @@
+// Stand-in for Prism (Prism.Core: Prism.Ioc), which no registry here serves.
+using Prism.Mvvm;
+
+namespace Prism.Ioc;
+
+public interface IContainerProvider
+{
+    object Resolve(Type type);
+    object Resolve(Type type, string name);
+    bool IsRegistered(Type type);
+    bool IsRegistered(Type type, string name);
+}
+
+public interface IContainerRegistry
+{
+    IContainerRegistry Register(Type from, Type to);
+    IContainerRegistry Register(Type from, Type to, string name);
+    IContainerRegistry RegisterSingleton(Type from, Type to);
+    IContainerRegistry RegisterSingleton(Type type, Func<IContainerProvider, object> factory);
+    IContainerRegistry RegisterInstance(Type type, object instance);
+
+    /// <summary>One singleton of <paramref name="type"/>, shared by the type itself and every listed service type.</summary>
+    IContainerRegistry RegisterManySingleton(Type type, params Type[] serviceTypes);
+    bool IsRegistered(Type type);
+}
+
+public interface IContainerExtension : IContainerProvider, IContainerRegistry
+{
+    /// <summary>Joins the two inherited declarations (no ambiguity).</summary>
+    new bool IsRegistered(Type type);
+}
+
+public static class IoCExtensions
+{
+    public static T Resolve<T>(this IContainerProvider provider) => (T)provider.Resolve(typeof(T));
+
+    public static T Resolve<T>(this IContainerProvider provider, string name) => (T)provider.Resolve(typeof(T), name);
+
+    public static bool IsRegistered<T>(this IContainerProvider provider) => provider.IsRegistered(typeof(T));
+
+    public static IContainerRegistry Register<TFrom, TTo>(this IContainerRegistry registry) where TTo : TFrom =>
+        registry.Register(typeof(TFrom), typeof(TTo));
+
+    public static IContainerRegistry RegisterSingleton<TFrom, TTo>(this IContainerRegistry registry) where TTo : TFrom =>
+        registry.RegisterSingleton(typeof(TFrom), typeof(TTo));
+
+    public static IContainerRegistry RegisterSingleton<T>(this IContainerRegistry registry) => registry.RegisterSingleton(typeof(T), typeof(T));
+
+    public static IContainerRegistry RegisterSingleton<T>(this IContainerRegistry registry, Func<IContainerProvider, object> factory) =>
+        registry.RegisterSingleton(typeof(T), factory);
+
+    public static IContainerRegistry RegisterInstance<T>(this IContainerRegistry registry, T instance) where T : notnull =>
+        registry.RegisterInstance(typeof(T), instance);
+
+    public static IContainerRegistry RegisterManySingleton<T>(this IContainerRegistry registry, params Type[] serviceTypes) =>
+        registry.RegisterManySingleton(typeof(T), serviceTypes);
+
+    /// <summary>The view as <see cref="object"/> under <paramref name="name"/>, a navigation target.</summary>
+    public static IContainerRegistry RegisterForNavigation<TView>(this IContainerRegistry registry, string name) =>
+        registry.Register(typeof(object), typeof(TView), name);
+
+    /// <summary>Registers the view under <paramref name="name"/> and maps it to its view model.</summary>
+    public static IContainerRegistry RegisterDialog<TView, TViewModel>(this IContainerRegistry registry, string name)
+    {
+        ViewModelLocationProvider.Register<TView, TViewModel>();
+        return registry.Register(typeof(object), typeof(TView), name);
+    }
+}
