@@ -14,7 +14,6 @@ using Prism.Ioc;
 using Reactive.Bindings;
 using Xunit;
 using Flag = Reactive.Bindings.IReadOnlyReactiveProperty<bool>;
-using Xunit;
 
 namespace JukeDoX4.Tests.App;
 
