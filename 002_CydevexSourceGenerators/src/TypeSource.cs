@@ -1,6 +1,8 @@
+using System;
 using System.Linq;
 using System.Text;
 using Microsoft.CodeAnalysis;
+using Microsoft.CodeAnalysis.CSharp.Syntax;
 
 namespace Cydevex.SourceGenerators;
 
@@ -11,6 +13,21 @@ static class TypeSource
 {
     public static readonly SymbolDisplayFormat TypeFormat = SymbolDisplayFormat.FullyQualifiedFormat
         .AddMiscellaneousOptions(SymbolDisplayMiscellaneousOptions.IncludeNullableReferenceTypeModifier);
+
+    /// <summary>Adds the source that <paramref name="generate"/> makes for each type carrying the attribute (none when null).</summary>
+    public static void Register(IncrementalGeneratorInitializationContext context, string attributeName,
+        Func<INamedTypeSymbol, AttributeData, (string HintName, string? Source)> generate)
+    {
+        var sources = context.SyntaxProvider.ForAttributeWithMetadataName(
+            attributeName,
+            static (node, _) => node is TypeDeclarationSyntax,
+            (ctx, _) => generate((INamedTypeSymbol)ctx.TargetSymbol, ctx.Attributes[0]));
+        context.RegisterSourceOutput(sources, static (spc, s) =>
+        {
+            if (s.Source != null)
+                spc.AddSource(s.HintName, s.Source);
+        });
+    }
 
     public static string Name(ITypeSymbol type) => type.ToDisplayString(TypeFormat);
 

@@ -1,5 +1,4 @@
 using Microsoft.CodeAnalysis;
-using Microsoft.CodeAnalysis.CSharp.Syntax;
 using System.Linq;
 
 namespace Cydevex.SourceGenerators.Disposable;
@@ -12,15 +11,7 @@ public sealed class DisposableGenerator : IIncrementalGenerator
 {
     public void Initialize(IncrementalGeneratorInitializationContext context)
     {
-        var sources = context.SyntaxProvider.ForAttributeWithMetadataName(
-            "Cydevex.SourceGenerators.Disposable.DisposableAttribute",
-            static (node, _) => node is TypeDeclarationSyntax,
-            static (ctx, _) => Generate((INamedTypeSymbol)ctx.TargetSymbol, ctx.Attributes[0]));
-        context.RegisterSourceOutput(sources, static (spc, s) =>
-        {
-            if (s.Source != null)
-                spc.AddSource(s.HintName, s.Source);
-        });
+        TypeSource.Register(context, "Cydevex.SourceGenerators.Disposable.DisposableAttribute", Generate);
     }
 
     static (string HintName, string? Source) Generate(INamedTypeSymbol type, AttributeData attribute)

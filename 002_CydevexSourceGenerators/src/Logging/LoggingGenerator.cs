@@ -1,5 +1,4 @@
 using Microsoft.CodeAnalysis;
-using Microsoft.CodeAnalysis.CSharp.Syntax;
 
 namespace Cydevex.SourceGenerators.Logging;
 
@@ -11,15 +10,7 @@ public sealed class LoggingGenerator : IIncrementalGenerator
 {
     public void Initialize(IncrementalGeneratorInitializationContext context)
     {
-        var sources = context.SyntaxProvider.ForAttributeWithMetadataName(
-            "Cydevex.SourceGenerators.Logging.LoggingAttribute",
-            static (node, _) => node is TypeDeclarationSyntax,
-            static (ctx, _) => Generate((INamedTypeSymbol)ctx.TargetSymbol, ctx.Attributes[0]));
-        context.RegisterSourceOutput(sources, static (spc, s) =>
-        {
-            if (s.Source != null)
-                spc.AddSource(s.HintName, s.Source);
-        });
+        TypeSource.Register(context, "Cydevex.SourceGenerators.Logging.LoggingAttribute", Generate);
     }
 
     static (string HintName, string? Source) Generate(INamedTypeSymbol type, AttributeData attribute)

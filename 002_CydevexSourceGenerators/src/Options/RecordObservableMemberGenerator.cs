@@ -14,15 +14,7 @@ public sealed class RecordObservableMemberGenerator : IIncrementalGenerator
 {
     public void Initialize(IncrementalGeneratorInitializationContext context)
     {
-        var sources = context.SyntaxProvider.ForAttributeWithMetadataName(
-            "Cydevex.SourceGenerators.Options.RecordObservableMemberAttribute",
-            static (node, _) => node is TypeDeclarationSyntax,
-            static (ctx, _) => Generate((INamedTypeSymbol)ctx.TargetSymbol, ctx.Attributes[0]));
-        context.RegisterSourceOutput(sources, static (spc, s) =>
-        {
-            if (s.Source != null)
-                spc.AddSource(s.HintName, s.Source);
-        });
+        TypeSource.Register(context, "Cydevex.SourceGenerators.Options.RecordObservableMemberAttribute", Generate);
     }
 
     static (string HintName, string? Source) Generate(INamedTypeSymbol type, AttributeData attribute)
