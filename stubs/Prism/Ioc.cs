@@ -46,18 +46,11 @@ public static class IoCExtensions
 
     public static IContainerRegistry RegisterSingleton<T>(this IContainerRegistry registry) => registry.RegisterSingleton(typeof(T), typeof(T));
 
-    public static IContainerRegistry RegisterSingleton<T>(this IContainerRegistry registry, Func<IContainerProvider, object> factory) =>
-        registry.RegisterSingleton(typeof(T), factory);
-
     public static IContainerRegistry RegisterInstance<T>(this IContainerRegistry registry, T instance) where T : notnull =>
         registry.RegisterInstance(typeof(T), instance);
 
     public static IContainerRegistry RegisterManySingleton<T>(this IContainerRegistry registry, params Type[] serviceTypes) =>
         registry.RegisterManySingleton(typeof(T), serviceTypes);
-
-    /// <summary>The view as <see cref="object"/> under <paramref name="name"/>, a navigation target.</summary>
-    public static IContainerRegistry RegisterForNavigation<TView>(this IContainerRegistry registry, string name) =>
-        registry.Register(typeof(object), typeof(TView), name);
 
     /// <summary>Registers the view under <paramref name="name"/> and maps it to its view model.</summary>
     public static IContainerRegistry RegisterDialog<TView, TViewModel>(this IContainerRegistry registry, string name)
