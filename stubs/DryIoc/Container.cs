@@ -1,4 +1,4 @@
-// Stand-in for DryIoc, which no registry here serves.
+// Stand-in for DryIoc.
 using System.Reflection;
 
 namespace DryIoc;
@@ -16,15 +16,14 @@ public interface IResolverContext : IResolver, IServiceProvider, IDisposable;
 public interface IRegistrator
 {
     void Register(Type serviceType, Type implementationType, IReuse? reuse = null, object? serviceKey = null);
-    void RegisterDelegate(Type serviceType, Func<IResolverContext, object> factory, IReuse? reuse = null, object? serviceKey = null);
-    void RegisterInstance(Type serviceType, object instance, object? serviceKey = null);
-    bool IsRegistered(Type serviceType, object? serviceKey = null);
+    void RegisterDelegate(Type serviceType, Func<IResolverContext, object> factory, IReuse? reuse = null);
+    void RegisterInstance(Type serviceType, object instance);
+    bool IsRegistered(Type serviceType);
 }
 
 public interface IContainer : IRegistrator, IResolverContext
 {
     bool IsDisposed { get; }
-    Rules Rules { get; }
 }
 
 public sealed class ContainerException(string message) : Exception(message);
@@ -53,17 +52,17 @@ public sealed class Container(Rules rules) : IContainer
         Add(serviceType, new Registration(serviceKey, reuse, _ => Construct(implementationType)));
     }
 
-    public void RegisterDelegate(Type serviceType, Func<IResolverContext, object> factory, IReuse? reuse = null, object? serviceKey = null) =>
-        Add(serviceType, new Registration(serviceKey, reuse, factory));
+    public void RegisterDelegate(Type serviceType, Func<IResolverContext, object> factory, IReuse? reuse = null) =>
+        Add(serviceType, new Registration(null, reuse, factory));
 
-    public void RegisterInstance(Type serviceType, object instance, object? serviceKey = null) =>
-        Add(serviceType, new Registration(serviceKey, Reuse.Singleton, _ => instance) { Instance = instance });
+    public void RegisterInstance(Type serviceType, object instance) =>
+        Add(serviceType, new Registration(null, Reuse.Singleton, _ => instance) { Instance = instance });
 
-    public bool IsRegistered(Type serviceType, object? serviceKey = null)
+    public bool IsRegistered(Type serviceType)
     {
         lock (_lock)
         {
-            return Find(serviceType, serviceKey).Count > 0;
+            return Find(serviceType, null).Count > 0;
         }
     }
 

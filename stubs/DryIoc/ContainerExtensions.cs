@@ -1,10 +1,8 @@
-// Stand-in for DryIoc, which no registry here serves.
+// Stand-in for DryIoc.
 namespace DryIoc;
 
 public static class ContainerExtensions
 {
-    public static T Resolve<T>(this IResolver resolver) => (T)resolver.Resolve(typeof(T))!;
-
     public static IEnumerable<T> ResolveMany<T>(this IResolver resolver) => resolver.ResolveMany(typeof(T)).Cast<T>();
 
     /// <summary>Makes <typeparamref name="T"/> resolve to the factory's result, replacing its earlier registrations.</summary>

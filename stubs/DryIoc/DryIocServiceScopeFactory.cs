@@ -1,4 +1,4 @@
-// Stand-in for DryIoc.Microsoft.DependencyInjection, which no registry here serves.
+// Stand-in for DryIoc.Microsoft.DependencyInjection.
 using Microsoft.Extensions.DependencyInjection;
 
 namespace DryIoc.Microsoft.DependencyInjection;

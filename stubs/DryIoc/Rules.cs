@@ -1,4 +1,4 @@
-// Stand-in for DryIoc, which no registry here serves.
+// Stand-in for DryIoc.
 using System.Reflection;
 
 namespace DryIoc;
@@ -29,9 +29,6 @@ public static class FactoryMethod
         (type, isResolvable) => type.GetConstructors()
                                     .OrderByDescending(c => c.GetParameters().Length)
                                     .FirstOrDefault(c => c.GetParameters().All(isResolvable));
-
-    internal static FactoryMethodSelector SinglePublicConstructor { get; } =
-        (type, _) => type.GetConstructors() is [var single] ? single : null;
 }
 
 public sealed class Made
@@ -50,7 +47,7 @@ public sealed class Rules
 
     internal Func<Type, bool>? ConcreteTypeCondition { get; private set; }
     internal IReuse ConcreteTypeReuse { get; private set; } = Reuse.Transient;
-    internal FactoryMethodSelector Constructor { get; private set; } = FactoryMethod.SinglePublicConstructor;
+    internal FactoryMethodSelector Constructor { get; private set; } = FactoryMethod.ConstructorWithResolvableArguments;
     internal bool FuncAndLazyWithoutRegistration { get; private set; }
     internal bool TrackingDisposableTransients { get; private set; }
     internal FactorySelector? FactorySelector { get; private set; }

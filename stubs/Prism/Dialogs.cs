@@ -1,4 +1,4 @@
-// Stand-in for Prism (Prism.Wpf: Prism.Services.Dialogs types), which no registry here serves.
+// Stand-in for Prism (Prism.Wpf: Prism.Services.Dialogs types).
 namespace Prism.Services.Dialogs;
 
 /// <summary>A dialog's view model: title, close veto, open/close hooks, and the request to close.</summary>
@@ -11,25 +11,9 @@ public interface IDialogAware
     event Action<IDialogResult>? RequestClose;
 }
 
-public interface IDialogParameters
-{
-    void Add(string key, object value);
-    bool TryGetValue<T>(string key, out T? value);
-}
+public interface IDialogParameters;
 
-public class DialogParameters : IDialogParameters
-{
-    private readonly Dictionary<string, object> _values = [];
-
-    public void Add(string key, object value) => _values.Add(key, value);
-
-    public bool TryGetValue<T>(string key, out T? value)
-    {
-        var found = _values.TryGetValue(key, out var v) && v is T;
-        value = found ? (T)v! : default;
-        return found;
-    }
-}
+public class DialogParameters : IDialogParameters;
 
 public enum ButtonResult
 {
@@ -46,11 +30,9 @@ public enum ButtonResult
 public interface IDialogResult
 {
     ButtonResult Result { get; }
-    IDialogParameters Parameters { get; }
 }
 
-public class DialogResult(ButtonResult result, IDialogParameters? parameters = null) : IDialogResult
+public class DialogResult(ButtonResult result) : IDialogResult
 {
     public ButtonResult Result { get; } = result;
-    public IDialogParameters Parameters { get; } = parameters ?? new DialogParameters();
 }

@@ -1,4 +1,4 @@
-// Stand-in for Prism (Prism.DryIoc: the container extension), which no registry here serves.
+// Stand-in for Prism (Prism.DryIoc: the container extension).
 using DryIoc;
 using Prism.Ioc;
 
@@ -22,8 +22,6 @@ public sealed class DryIocContainerExtension : IContainerExtension
     public object Resolve(Type type, string name) => Instance.Resolve(type, name)!;
 
     public bool IsRegistered(Type type) => Instance.IsRegistered(type);
-
-    public bool IsRegistered(Type type, string name) => Instance.IsRegistered(type, name);
 
     public IContainerRegistry Register(Type from, Type to) => Register(from, to, null);
 

@@ -1,4 +1,4 @@
-// Stand-in for Prism (Prism.Core: Prism.Ioc), which no registry here serves.
+// Stand-in for Prism (Prism.Core: Prism.Ioc).
 using Prism.Mvvm;
 
 namespace Prism.Ioc;
@@ -8,7 +8,6 @@ public interface IContainerProvider
     object Resolve(Type type);
     object Resolve(Type type, string name);
     bool IsRegistered(Type type);
-    bool IsRegistered(Type type, string name);
 }
 
 public interface IContainerRegistry
@@ -21,20 +20,13 @@ public interface IContainerRegistry
 
     /// <summary>One singleton of <paramref name="type"/>, shared by the type itself and every listed service type.</summary>
     IContainerRegistry RegisterManySingleton(Type type, params Type[] serviceTypes);
-    bool IsRegistered(Type type);
 }
 
-public interface IContainerExtension : IContainerProvider, IContainerRegistry
-{
-    /// <summary>Joins the two inherited declarations (no ambiguity).</summary>
-    new bool IsRegistered(Type type);
-}
+public interface IContainerExtension : IContainerProvider, IContainerRegistry;
 
 public static class IoCExtensions
 {
     public static T Resolve<T>(this IContainerProvider provider) => (T)provider.Resolve(typeof(T));
-
-    public static T Resolve<T>(this IContainerProvider provider, string name) => (T)provider.Resolve(typeof(T), name);
 
     public static bool IsRegistered<T>(this IContainerProvider provider) => provider.IsRegistered(typeof(T));
 

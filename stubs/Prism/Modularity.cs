@@ -1,4 +1,4 @@
-// Stand-in for Prism (Prism.Core: Prism.Modularity), which no registry here serves.
+// Stand-in for Prism (Prism.Core: Prism.Modularity).
 using System.Collections.ObjectModel;
 using Prism.Ioc;
 

@@ -1,4 +1,4 @@
-// Stand-in for Prism (Prism.Core: module initialisation), which no registry here serves.
+// Stand-in for Prism (Prism.Core: module initialisation).
 using System.Reflection;
 using Prism.Ioc;
 

@@ -1,28 +1,12 @@
-// Stand-in for Prism (Prism.Core: Prism.Mvvm), which no registry here serves.
+// Stand-in for Prism (Prism.Core: Prism.Mvvm).
 using System.Collections.Concurrent;
 using System.ComponentModel;
-using System.Runtime.CompilerServices;
 
 namespace Prism.Mvvm;
 
 public abstract class BindableBase : INotifyPropertyChanged
 {
     public event PropertyChangedEventHandler? PropertyChanged;
-
-    /// <summary>Stores <paramref name="value"/> and raises PropertyChanged, unless it equals the stored value.</summary>
-    protected virtual bool SetProperty<T>(ref T storage, T value, [CallerMemberName] string? propertyName = null)
-    {
-        if (EqualityComparer<T>.Default.Equals(storage, value))
-        {
-            return false;
-        }
-        storage = value;
-        RaisePropertyChanged(propertyName);
-        return true;
-    }
-
-    protected void RaisePropertyChanged([CallerMemberName] string? propertyName = null) =>
-        PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
 }
 
 /// <summary>Finds and creates the view model of a view.</summary>

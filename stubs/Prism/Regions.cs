@@ -1,4 +1,4 @@
-// Stand-in for Prism (Prism.Wpf: Prism.Regions, the part that needs no WPF), which no registry here serves.
+// Stand-in for Prism (Prism.Wpf: Prism.Regions, the part that needs no WPF).
 using Prism.Ioc;
 
 namespace Prism.Regions;

@@ -1,7 +1,6 @@
-// Stand-in for Prism (Prism.DryIoc: PrismApplication), which no registry here serves.
+// Stand-in for Prism (Prism.DryIoc: PrismApplication).
 using System.Windows;
 using System.Windows.Markup;
-using DryIoc;
 using Prism.Ioc;
 using Prism.Modularity;
 using Prism.Mvvm;
@@ -50,10 +49,9 @@ public abstract class PrismApplication : Application
         InitializeModules();
     }
 
-    protected virtual IContainerExtension CreateContainerExtension() =>
-        new DryIocContainerExtension(new Container(Rules.Default.WithConcreteTypeDynamicRegistrations(null, Reuse.Transient)));
+    protected abstract IContainerExtension CreateContainerExtension();
 
-    protected virtual IModuleCatalog CreateModuleCatalog() => new ModuleCatalog();
+    protected abstract IModuleCatalog CreateModuleCatalog();
 
     protected virtual void RegisterRequiredTypes(IContainerRegistry containerRegistry)
     {

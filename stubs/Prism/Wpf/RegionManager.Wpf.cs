@@ -1,4 +1,4 @@
-// Stand-in for Prism (Prism.Wpf: RegionManager's attached properties), which no registry here serves.
+// Stand-in for Prism (Prism.Wpf: RegionManager's attached properties).
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;

@@ -1,4 +1,4 @@
-// Stand-in for Prism (Prism.Wpf: ViewModelLocator), which no registry here serves.
+// Stand-in for Prism (Prism.Wpf: ViewModelLocator).
 using System.Windows;
 
 namespace Prism.Mvvm;

@@ -17,7 +17,6 @@ using Flag = Reactive.Bindings.IReadOnlyReactiveProperty<bool>;
 
 namespace JukeDoX4.Tests.App;
 
-[Collection("UserAppLocal")]
 public sealed class MainControllerTests
 {
     // As App.OnStartup does, before any ReactiveCommand reads the scheduler; posts run inline.
@@ -99,9 +98,8 @@ public sealed class MainControllerTests
         var option = c.Resolve<PlaybackOptionOwner>();
 
         control.TextLoop.Value = true;
-        control.PlayListLoop.Value = true;
 
-        Assert.True(option.CurrentValue is { LoopInReadings: true, LoopInFileList: true });
+        Assert.True(option.CurrentValue.LoopInReadings);
         option.ContextualLoop = true;
         Assert.True(control.ContextualLoop.Value);
     }

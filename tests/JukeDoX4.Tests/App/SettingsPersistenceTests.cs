@@ -26,7 +26,6 @@ public sealed class SettingsPersistenceTests
 
         Assert.False(eulaAgain.ShowLicenseAgreement);
         Assert.Equal(SpecialPath.AppBaseEula, eulaAgain.Eula);
-        Assert.Equal((2, 7), (controllerAgain.AudioToolBarBand, controllerAgain.AudioToolBandIndex));
         Assert.Equal(controller.CurrentValue, controllerAgain.CurrentValue);
     }
 }

@@ -25,11 +25,9 @@ public class DisposableGeneratorTests
                 public void Dispose() => _bag.Dispose();
             }
 
-            public partial class Outer
-            {
-                [Disposable]
-                public sealed partial class FieldOnly { readonly CompositeDisposable _d = new(); public bool Disposed => _d.IsDisposed; }
-            }
+            // Declares the field only, like FastSettingViewModel.
+            [Disposable]
+            public sealed partial class FieldOnly { readonly CompositeDisposable _d = new(); public bool Disposed => _d.IsDisposed; }
         }
         """;
 
@@ -45,7 +43,7 @@ public class DisposableGeneratorTests
         ((IDisposable)bare).Dispose();
         Assert.True(bag.IsDisposed);
 
-        dynamic fieldOnly = Activator.CreateInstance(assembly.GetType("App.Outer+FieldOnly")!)!;
+        dynamic fieldOnly = Activator.CreateInstance(assembly.GetType("App.FieldOnly")!)!;
         ((IDisposable)fieldOnly).Dispose();
         Assert.True((bool)fieldOnly.Disposed);
     }

@@ -2,7 +2,6 @@ using System.Reactive.Disposables;
 using System.Reflection;
 using Microsoft.CodeAnalysis;
 using Microsoft.CodeAnalysis.CSharp;
-using Microsoft.Extensions.Logging;
 using Xunit;
 
 namespace JukeDoX4.Tests.Generators;
@@ -12,7 +11,6 @@ static class GeneratorHost
     static readonly MetadataReference[] References = ((string)AppContext.GetData("TRUSTED_PLATFORM_ASSEMBLIES")!)
         .Split(Path.PathSeparator)
         .Append(typeof(CompositeDisposable).Assembly.Location)
-        .Append(typeof(ILogger).Assembly.Location)
         .Distinct()
         .Select(p => (MetadataReference)MetadataReference.CreateFromFile(p))
         .ToArray();
