@@ -8,6 +8,9 @@ namespace Cydevex.JukeDoX.Main
         {
             // Named XAML elements stay null until InitializeComponent has run.
             InitializeComponent();
+            // It loads after the shell, whose region manager has then added FastSettingContentRegion:
+            // with no item, the panel opens on its first page.
+            Loaded += (_, _) => (DataContext as FastSettingViewModel)?.SelectionChanged.Execute(null!);
         }
 
         private void OnSelectionChanged(object sender, SelectionChangedEventArgs e)

@@ -1,20 +1,26 @@
 using System.Buffers;
 using System.Globalization;
 using System.Text;
+using System.Text.Encodings.Web;
+using System.Text.Json;
 using ZLogger;
 
 namespace Cydevex.Extensions.Logging.Formatter;
 
 /// <summary>
 /// Writes each entry as one CSV row (RFC 4180 quoting) with the columns of <see cref="GetHeader"/>.
-/// The detail columns stay empty unless <see cref="PrintDetail"/> was called.
+/// Payload holds the context passed with the message as JSON, empty when there is none. The detail
+/// columns stay empty unless <see cref="PrintDetail"/> was called.
 /// </summary>
 public sealed class CsvLogFormatter : IZLoggerFormatter
 {
     private static readonly string[] Columns =
-        ["Timestamp", "Level", "Category", "Message", "Exception", "ThreadId", "ThreadName", "MemberName", "FilePath", "LineNumber"];
+        ["Timestamp", "Level", "Category", "Message", "Payload", "Exception", "ThreadId", "ThreadName", "MemberName", "FilePath", "LineNumber"];
 
     private static readonly string?[] NoDetail = new string?[5];
+
+    // Non-ASCII text, such as Japanese paths, stays readable in the payload.
+    private static readonly JsonSerializerOptions PayloadOptions = new() { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
 
     /// <summary>ZLogger ends each row with a line break.</summary>
     public bool WithLineBreak => true;
@@ -50,6 +56,7 @@ public sealed class CsvLogFormatter : IZLoggerFormatter
             info.LogLevel.ToString(),
             info.Category.Name,
             entry.ToString(),
+            info.Context is { } context ? JsonSerializer.Serialize(context, PayloadOptions) : null,
             info.Exception?.ToString(),
             .. detail,
         ]);

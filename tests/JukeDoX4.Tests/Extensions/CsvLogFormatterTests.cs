@@ -10,21 +10,21 @@ namespace JukeDoX4.Tests.Extensions;
 public sealed class CsvLogFormatterTests
 {
     [Fact]
-    public void RowHasTheHeaderColumnsAndQuotesTheMessage()
+    public void RowHasTheHeaderColumnsAndQuotesTheMessageAndPayload()
     {
         var header = new ArrayBufferWriter<byte>();
         CsvLogFormatter.GetHeader(header);
         var stream = new MemoryStream();
         using (var factory = LoggerFactory.Create(b => b.AddZLoggerStream(stream, o => o.UseCsvFormatter(f => f.PrintDetail()))))
         {
-            factory.CreateLogger("Csv").ZLogInformation($"a, \"b\"");
+            factory.CreateLogger("Csv").ZLogInformation($"a, \"b\"", new { Path = "c" });
         }
 
         var headerLine = Encoding.UTF8.GetString(header.WrittenSpan).TrimEnd();
         var row = Encoding.UTF8.GetString(stream.ToArray()).TrimEnd();
         Assert.DoesNotContain('\n', row);
         Assert.Equal(CountFields(headerLine), CountFields(row));
-        Assert.Contains(",\"a, \"\"b\"\"\",", row);
+        Assert.Contains(",\"a, \"\"b\"\"\",\"{\"\"Path\"\":\"\"c\"\"}\",", row);
     }
 
     private static int CountFields(string line)

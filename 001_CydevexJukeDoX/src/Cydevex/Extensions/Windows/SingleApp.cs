@@ -24,7 +24,8 @@ public sealed class SingleApp : IDisposable
     public bool AlreadyRunning { get; }
 
     /// <summary>
-    /// Restores and brings forward the main window of the other process with this process's name.
+    /// Restores the main window of the other process with this process's name if it is minimized, and
+    /// brings it forward.
     /// </summary>
     public static void WakeupWindow()
     {
@@ -33,7 +34,7 @@ public sealed class SingleApp : IDisposable
             .FirstOrDefault(p => p.Id != current.Id && p.MainWindowHandle != IntPtr.Zero);
         if (other is null) return;
 
-        ShowWindow(other.MainWindowHandle, SwRestore);
+        if (IsIconic(other.MainWindowHandle)) ShowWindow(other.MainWindowHandle, SwRestore);
         SetForegroundWindow(other.MainWindowHandle);
     }
 
@@ -48,4 +49,7 @@ public sealed class SingleApp : IDisposable
 
     [DllImport("user32.dll")]
     private static extern bool ShowWindow(IntPtr hWnd, int nCmdShow);
+
+    [DllImport("user32.dll")]
+    private static extern bool IsIconic(IntPtr hWnd);
 }
