@@ -8,6 +8,9 @@ public interface IRegionManager
     IRegionCollection Regions { get; }
 
     void RequestNavigate(string regionName, string target);
+
+    /// <summary>A new, empty region manager for a window whose region names may repeat another's.</summary>
+    IRegionManager CreateRegionManager();
 }
 
 public interface IRegionCollection
@@ -96,6 +99,8 @@ public partial class RegionManager(IContainerProvider container) : IRegionManage
         }
         region.Activate(view);
     }
+
+    public IRegionManager CreateRegionManager() => new RegionManager(container);
 
     /// <summary>Gives the view its view model (WPF part).</summary>
     static partial void AutoWireViewModel(object view);

@@ -37,7 +37,7 @@ namespace Cydevex.JukeDoX.Main
             // item, so the panel opens on a page.
             if (_regionManager.Regions.ContainsRegionWithName(Region))
             {
-                if (_regionManager.Regions[Region].GetView(Region) is null)
+                if (_regionManager.Regions[Region].ActiveView is null)
                 {
                     var first = descriptor ?? Items.FirstOrDefault();
                     if (first is not null)

@@ -23,8 +23,8 @@ namespace Cydevex.JukeDoX.Main
             PlaybackService = playbackService;
             PlaybackSetting = playbackSetting;
 
-            // CanControl mirrors IsPlaying and starts as false. Play, Pause, Stop, Next and
-            // Previous are enabled by it.
+            // CanControl mirrors IsPlaying and starts as false. Pause, Stop, Next and Previous are
+            // enabled by it, and Play by its inverse.
             this.CanControl = playbackService.IsPlaying.ToReadOnlyReactivePropertySlim(false)
                 .AddTo(_d);
 
@@ -71,7 +71,7 @@ namespace Cydevex.JukeDoX.Main
                 .AddTo(_d);
 
             // The true argument is the command's CanExecute before CanControl first publishes.
-            this.Play = CanControl.ToReactiveCommand(true)
+            this.Play = CanControl.Inverse().ToReactiveCommand(true)
                 .WithSubscribe(playbackService.Play)
                 .AddTo(_d);
 

@@ -21,7 +21,9 @@ public sealed class SettingDialogService(IContainerExtension containerExtension)
     /// </summary>
     public void ShowUserAuthDialog(string initialNavTarget)
     {
-        var regionManager = ContainerExtension.Resolve<IRegionManager>();
+        // A region manager of its own, so this window's "SettingRegion" does not clash with that of
+        // another settings window still open.
+        var regionManager = ContainerExtension.Resolve<IRegionManager>().CreateRegionManager();
         var window = CreateDialogWindow();
         var view = CreateDialogContent();
         // Only the ユーザー認証 group is kept, so this window lists just the sign-in pages.
@@ -40,8 +42,6 @@ public sealed class SettingDialogService(IContainerExtension containerExtension)
         // Navigation waits for Loaded, after the region manager is attached to the window, so that
         // "SettingRegion" can be found.
         window.Loaded += (_, _) => regionManager.RequestNavigate("SettingRegion", initialNavTarget);
-        // The region manager is shared. Removing the region on close lets the next window register
-        // "SettingRegion" again, since Prism rejects duplicate region names.
         window.Closed += (_, _) => regionManager.Regions.Remove("SettingRegion");
 
         window.Owner = null; // モーダルウィンドウではないためオーナーはいらない

@@ -33,4 +33,6 @@ sealed class RecordingRegionManager : IRegionManager
     public List<(string Region, string Target)> Requests { get; } = [];
 
     public void RequestNavigate(string regionName, string target) => Requests.Add((regionName, target));
+
+    public IRegionManager CreateRegionManager() => new RecordingRegionManager();
 }

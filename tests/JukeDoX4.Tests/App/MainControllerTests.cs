@@ -52,21 +52,24 @@ public sealed class MainControllerTests
     }
 
     [Fact]
-    public void PlayControlsAreEnabledOnlyWhileTheEnginePlays()
+    public void PlayStartsWhileStoppedAndTheOtherControlsWorkOnlyWhileTheEnginePlays()
     {
         var control = Create().Resolve<MainControllerPlayControlService>();
-        ReactiveCommand[] commands = [control.Play, control.Pause, control.Stop, control.Next, control.Previous, control.NextChapter, control.Right];
+        ReactiveCommand[] commands = [control.Pause, control.Stop, control.Next, control.Previous, control.NextChapter, control.Right];
 
         Assert.All(commands, x => Assert.False(x.CanExecute()));
+        Assert.True(control.Play.CanExecute());
+        control.Play.Execute();
 
         _engine.Playing.Value = true;
         Assert.All(commands, x => Assert.True(x.CanExecute()));
-        control.Play.Execute();
+        Assert.False(control.Play.CanExecute());
         control.NextChapter.Execute();
         Assert.Equal(["Play", "NextChapter"], _engine.Calls);
 
         _engine.Playing.Value = false;
         Assert.All(commands, x => Assert.False(x.CanExecute()));
+        Assert.True(control.Play.CanExecute());
     }
 
     [Fact]

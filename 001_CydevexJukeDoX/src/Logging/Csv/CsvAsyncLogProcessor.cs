@@ -150,9 +150,9 @@ public class CsvAsyncLogProcessor : IAsyncLogProcessor
                 csv.WriteField("");
             }
         }
-        catch (Exception)
+        catch (Exception ex)
         {
-
+            Trace.WriteLine(ex);
         }
         finally
         {

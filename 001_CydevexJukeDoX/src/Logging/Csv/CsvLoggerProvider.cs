@@ -15,8 +15,8 @@ public sealed class CsvLoggerProvider : ILoggerProvider
     {
         filePath.AsFilePath().EnsureParentDirectoryExists();
 
-        // Without a name, the "Csv.Default" named options are used.
-        var zoption = options.Get(optionName ?? "Csv.Default");
+        // Without a name, the default options are used, which AddCsv binds to logging configuration.
+        var zoption = options.Get(optionName);
         // Preserve lets payloads with cyclic references serialize instead of throwing.
         zoption.JsonSerializerOptions.ReferenceHandler = ReferenceHandler.Preserve;
 
