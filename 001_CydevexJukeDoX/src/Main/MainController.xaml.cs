@@ -19,7 +19,7 @@ namespace Cydevex.JukeDoX.Main
 
         private void OnReadingIndexChanged(object sender, System.Windows.RoutedPropertyChangedEventArgs<double> e)
         {
-            if (DataContext is MainControllerViewModel vm) vm.ControlService.ValueChanged.Execute(e.NewValue);
+            if (DataContext is MainControllerViewModel vm) vm.ControlService.ReadingIndexChanged.Execute(e.NewValue);
         }
     }
 }

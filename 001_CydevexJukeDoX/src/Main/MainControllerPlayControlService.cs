@@ -45,7 +45,7 @@ namespace Cydevex.JukeDoX.Main
             this.ReadingCount = playbackService.ReadingCount;
 
             // A separate copy, like AudioPosition. The user's choice reaches the engine only
-            // through ValueChanged, and model updates arrive through OnModelReadingIndexChanged.
+            // through ReadingIndexChanged, and model updates arrive through OnModelReadingIndexChanged.
             this.ReadingIndex = new ReactivePropertySlim<int>(playbackService.ReadingIndex.Value)
                 .AddTo(_d);
 
@@ -163,8 +163,8 @@ namespace Cydevex.JukeDoX.Main
 
             // Convert.ToInt32 rounds half to even: 2.5 becomes 2 and 3.5 becomes 4. A value
             // outside the int range throws OverflowException.
-            this.ValueChanged = new ReactiveCommand<double>()
-                .WithSubscribe(x => this.OnReadingPositionChanged(Convert.ToInt32(x)))
+            this.ReadingIndexChanged = new ReactiveCommand<double>()
+                .WithSubscribe(x => this.OnReadingIndexChanged(Convert.ToInt32(x)))
                 .AddTo(_d);
 
             // Convert.ToInt64 uses the same rounding, so 1234.6 becomes 1235.
@@ -307,7 +307,7 @@ namespace Cydevex.JukeDoX.Main
 
         #endregion
 
-        #region AudioPositionChange
+        #region AudioPositionChanged
 
         public ReactiveCommand<double> AudioPositionChanged { get; }
 
@@ -328,15 +328,15 @@ namespace Cydevex.JukeDoX.Main
 
         #endregion
 
-        #region ReadingPosition
+        #region ReadingIndex
 
         public ReactivePropertySlim<int> ReadingIndex { get; }
 
         #endregion
 
-        #region ValueChanged
+        #region ReadingIndexChanged
 
-        public ReactiveCommand<double> ValueChanged { get; }
+        public ReactiveCommand<double> ReadingIndexChanged { get; }
 
         #endregion
 
@@ -444,7 +444,7 @@ namespace Cydevex.JukeDoX.Main
             this.PlaybackService.Playback.Value.SeekAudio(pos);
         }
 
-        private void OnReadingPositionChanged(int pos)
+        private void OnReadingIndexChanged(int pos)
         {
             // Ignores the command while a model index is being copied in, so the echo does not
             // call GoTo.

@@ -88,8 +88,8 @@ public sealed class MainControllerTests
 
         _engine.Line.Value = 3;
         Assert.Equal(3, control.ReadingIndex.Value);
-        control.ValueChanged.Execute(3.0);
-        control.ValueChanged.Execute(5.0);
+        control.ReadingIndexChanged.Execute(3.0);
+        control.ReadingIndexChanged.Execute(5.0);
         Assert.Equal(["SeekAudio 501", "GoTo 5"], _engine.Calls);
     }
 
