@@ -102,7 +102,7 @@ public sealed partial class DictionaryService:DialogServiceBase<CompositeDiction
 
     
     Initialize(window,content,vm);
-    RegionManager.SetRegionManager((window as Window)!,regionManager);
+    RegionManager.SetRegionManager(window,regionManager);
       
     // The first navigation waits until the window has loaded.
     window.Loaded += (_, _) =>

@@ -38,7 +38,7 @@ public sealed class SettingDialogService(IContainerExtension containerExtension)
         
         Initialize(window, view, vm);
         
-        RegionManager.SetRegionManager((DependencyObject)window, regionManager);
+        RegionManager.SetRegionManager(window, regionManager);
         // Navigation waits for Loaded, after the region manager is attached to the window, so that
         // "SettingRegion" can be found.
         window.Loaded += (_, _) => regionManager.RequestNavigate("SettingRegion", initialNavTarget);
@@ -62,7 +62,7 @@ public sealed class SettingDialogService(IContainerExtension containerExtension)
         
         Initialize(window, view, vm);
         
-        RegionManager.SetRegionManager((DependencyObject)window, regionManager);
+        RegionManager.SetRegionManager(window, regionManager);
         // Opens the first visible page under the first group. With no descriptors, nothing is
         // navigated.
         window.Loaded += (_, _) => data.FirstOrDefault()?.Navigate();
