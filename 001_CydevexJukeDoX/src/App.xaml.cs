@@ -82,15 +82,13 @@ namespace Cydevex.JukeDoX
 
             static Type? AppViewModelTypeResolver(Type? vt)
             {
-                {
-                    // Drops a trailing "View" and appends "ViewModel" in the view's own assembly.
-                    // For example, X.Main.MainView maps to X.Main.MainViewModel and
-                    // X.Main.MainWindow maps to X.Main.MainWindowViewModel. Type.GetType returns
-                    // null when no such type exists.
-                    var viewName = vt!.FullName is { } fullName && fullName.EndsWith("View") ? fullName[..^"View".Length] : vt.FullName;
-                    var assemblyName = vt.GetTypeInfo().Assembly.FullName;
-                    return Type.GetType(viewName + "ViewModel, " + assemblyName);
-                }
+                // Drops a trailing "View" and appends "ViewModel" in the view's own assembly.
+                // For example, X.Main.MainView maps to X.Main.MainViewModel and
+                // X.Main.MainWindow maps to X.Main.MainWindowViewModel. Type.GetType returns
+                // null when no such type exists.
+                var viewName = vt!.FullName is { } fullName && fullName.EndsWith("View") ? fullName[..^"View".Length] : vt.FullName;
+                var assemblyName = vt.GetTypeInfo().Assembly.FullName;
+                return Type.GetType(viewName + "ViewModel, " + assemblyName);
             }
 
             ViewModelLocationProvider.SetDefaultViewTypeToViewModelTypeResolver(AppViewModelTypeResolver);

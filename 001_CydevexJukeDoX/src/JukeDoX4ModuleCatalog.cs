@@ -130,28 +130,23 @@ public sealed class JukeDoX4ModuleCatalog : ModuleCatalog
 
     private IEnumerable<ModuleInfo> EnumerateModules()
     {
-        var enumerateModuleInEntryAssembly = GetModuleInEntryAssembly();
-
-        foreach (var moduleInfo in enumerateModuleInEntryAssembly)
+        foreach (var moduleInfo in GetModuleInEntryAssembly())
         {
             _logger.OnInformation()?.ZLogInformation($$"""モジュール{{moduleInfo.ModuleName}}""");
             yield return moduleInfo;
         }
 
-        var appModuleDirectory = Directories.App;
         _logger.OnInformation()?.ZLogInformation($$"""{{Directories.App}}からプラグインを読み込みます。""");
-        var enumerateModules = LoadModulesInDirectory(appModuleDirectory);
-        foreach (var moduleInfo in enumerateModules)
+        foreach (var moduleInfo in LoadModulesInDirectory(Directories.App))
         {
             _logger.OnInformation()?.ZLogInformation($$"""モジュール{{moduleInfo.ModuleName}}""");
             yield return moduleInfo;
         }
 
-        foreach (var module in _moduleDirectories)
+        foreach (var moduleDirectory in _moduleDirectories)
         {
-            _logger.OnInformation()?.ZLogInformation($$"""{{module}}からプラグインを読み込みます。""");
-            var enumerateModulesInMoreDirectory = LoadModulesInDirectory(module);
-            foreach (var moduleInfo in enumerateModulesInMoreDirectory)
+            _logger.OnInformation()?.ZLogInformation($$"""{{moduleDirectory}}からプラグインを読み込みます。""");
+            foreach (var moduleInfo in LoadModulesInDirectory(moduleDirectory))
             {
                 _logger.OnInformation()?.ZLogInformation($$"""モジュール{{moduleInfo.ModuleName}}""");
                 yield return moduleInfo;
@@ -200,15 +195,13 @@ public sealed class JukeDoX4ModuleCatalog : ModuleCatalog
             return [];
         }
 
-        AppDomain dom = AppDomain.CurrentDomain;
-
         try
         {
             Type loaderType = typeof(InnerModuleInfoLoader);
             // An exception from creating the loader or reading the folder is wrapped and rethrown,
             // and it escapes InnerLoad. One bad directory stops the whole catalog, not just that
             // folder.
-            if (dom.CreateInstanceFrom(loaderType.Assembly.Location, loaderType.FullName ?? "")?.Unwrap()
+            if (AppDomain.CurrentDomain.CreateInstanceFrom(loaderType.Assembly.Location, loaderType.FullName ?? "")?.Unwrap()
                     is not InnerModuleInfoLoader loader)
             {
                 return [];
@@ -335,9 +328,9 @@ public sealed class JukeDoX4ModuleCatalog : ModuleCatalog
         {
             // Attributes are matched by full type name rather than by Type identity, so the match
             // still holds if ModuleAttribute is loaded as a separate Type instance.
-            bool Predicate(System.Reflection.CustomAttributeData cad) => cad.Constructor.DeclaringType?.FullName == typeof(ModuleAttribute).FullName;
+            bool Predicate(CustomAttributeData cad) => cad.Constructor.DeclaringType?.FullName == typeof(ModuleAttribute).FullName;
 
-            IList<System.Reflection.CustomAttributeData> attributes = CustomAttributeData.GetCustomAttributes(type);
+            IList<CustomAttributeData> attributes = CustomAttributeData.GetCustomAttributes(type);
 
             string moduleName = type.Name;
 
@@ -401,7 +394,7 @@ public sealed class JukeDoX4ModuleCatalog : ModuleCatalog
                 }
             }
 
-            IEnumerable<System.Reflection.CustomAttributeData> dependencyAttributes = CustomAttributeData.GetCustomAttributes(type)
+            IEnumerable<CustomAttributeData> dependencyAttributes = CustomAttributeData.GetCustomAttributes(type)
                 .Where(cad => cad.Constructor.DeclaringType?.FullName == typeof(ModuleDependencyAttribute).FullName);
             foreach (var dependencyAttribute in dependencyAttributes)
             {

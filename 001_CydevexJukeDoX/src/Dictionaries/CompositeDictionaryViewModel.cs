@@ -48,10 +48,10 @@ public sealed partial class CompositeDictionaryViewModel : BindableBase, IDialog
     }
 
   [IgnoreDataMember]
-  private static readonly ILogger StaticLogger = Cydevex.Extensions.Logging.LogManager.CreateLogger(nameof(CompositeDictionaryViewModel));
+  private static readonly ILogger StaticLogger = LogManager.CreateLogger(nameof(CompositeDictionaryViewModel));
 
   [IgnoreDataMember]
-  private readonly ILogger<CompositeDictionaryViewModel> _logger = Cydevex.Extensions.Logging.LogManager.CreateLogger<CompositeDictionaryViewModel>();
+  private readonly ILogger<CompositeDictionaryViewModel> _logger = LogManager.CreateLogger<CompositeDictionaryViewModel>();
 
   [IgnoreDataMember] private readonly System.Reactive.Disposables.CompositeDisposable _d = new();
 

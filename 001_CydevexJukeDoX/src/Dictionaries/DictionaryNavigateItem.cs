@@ -30,10 +30,10 @@ public sealed partial class DictionaryNavigateItem
     }
 
   [IgnoreDataMember]
-  private static readonly ILogger StaticLogger = Cydevex.Extensions.Logging.LogManager.CreateLogger(nameof(DictionaryNavigateItem));
+  private static readonly ILogger StaticLogger = LogManager.CreateLogger(nameof(DictionaryNavigateItem));
 
   [IgnoreDataMember]
-  private readonly ILogger<DictionaryNavigateItem> _logger = Cydevex.Extensions.Logging.LogManager.CreateLogger<DictionaryNavigateItem>();
+  private readonly ILogger<DictionaryNavigateItem> _logger = LogManager.CreateLogger<DictionaryNavigateItem>();
 
   [IgnoreDataMember] private readonly System.Reactive.Disposables.CompositeDisposable _d = new();
 

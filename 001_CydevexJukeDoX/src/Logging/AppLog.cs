@@ -75,7 +75,7 @@ static class AppLog
                     // バッファログ
                     builder.AddBuffered();
                 });
-        Cydevex.Extensions.Logging.LogManager.SetLoggerFactory(loggerFactory);
+        LogManager.SetLoggerFactory(loggerFactory);
         var logger = loggerFactory.CreateLogger("AppLog");
         logger.OnInformation()?.ZLogInformation($"フルデバッグモードでロギングが初期化されました。");
         return loggerFactory;
@@ -111,7 +111,7 @@ static class AppLog
                     // バッファログ
                     builder.AddBuffered();
                 });
-        Cydevex.Extensions.Logging.LogManager.SetLoggerFactory(loggerFactory);
+        LogManager.SetLoggerFactory(loggerFactory);
         var logger = loggerFactory.CreateLogger("AppLog");
         logger.OnInformation()?.ZLogInformation($"デバッグモードでロギングが初期化されました。");
         return loggerFactory;
@@ -146,7 +146,7 @@ static class AppLog
                     // バッファログ
                     builder.AddBuffered();
                 });
-        Cydevex.Extensions.Logging.LogManager.SetLoggerFactory(loggerFactory);
+        LogManager.SetLoggerFactory(loggerFactory);
         var logger = loggerFactory.CreateLogger("AppLog");
         logger.OnInformation()?.ZLogInformation($"強制デバッグモードでロギングが初期化されました。");
         return loggerFactory;
