@@ -88,15 +88,15 @@ public sealed partial class DictionaryService:DialogServiceBase<CompositeDiction
     }
 
 
-    var vdd = ContainerExtension.TryResolve<VoiceDictionaryDataSourceDescriptor>();
-    var tdd = ContainerExtension.TryResolve<TranslationDictionaryDataSourceDescriptor>();
+    var voiceDescriptor = ContainerExtension.TryResolve<VoiceDictionaryDataSourceDescriptor>();
+    var translationDescriptor = ContainerExtension.TryResolve<TranslationDictionaryDataSourceDescriptor>();
 
     var disposable = new CompositeDisposable();
 
     // A store is opened only if its descriptor is registered; otherwise the provider stays null.
     // Opened stores go into disposable and are released when the window closes.
-    _dictionaryEditorContext.VoiceDictionaryDataProvider.Value = vdd?.DataStoreProvider.Open(true).AddTo(disposable).Current;
-    _dictionaryEditorContext.TranslationDictionaryDataProvider.Value = tdd?.DataStoreProvider.Open(true).AddTo(disposable).Current;
+    _dictionaryEditorContext.VoiceDictionaryDataProvider.Value = voiceDescriptor?.DataStoreProvider.Open(true).AddTo(disposable).Current;
+    _dictionaryEditorContext.TranslationDictionaryDataProvider.Value = translationDescriptor?.DataStoreProvider.Open(true).AddTo(disposable).Current;
 
     var vm = new CompositeDictionaryViewModel(regionManager, DictionaryDescriptors.Value, _dictionaryEditorContext);
 

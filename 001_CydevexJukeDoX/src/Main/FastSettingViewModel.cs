@@ -71,7 +71,7 @@ namespace Cydevex.JukeDoX.Main
             // The command is disposed together with this view model through _d.
             SelectionChanged = new Reactive.Bindings.ReactiveCommand<SettingViewDescriptor>()
                 .AddTo(_d);
-            SelectionChanged.Subscribe(vm => { _navigationService.Navigate(vm); });
+            SelectionChanged.Subscribe(descriptor => { _navigationService.Navigate(descriptor); });
         }
 
         public IReadOnlyList<SettingViewDescriptor> Items { get; }
